@@ -40,5 +40,27 @@ namespace Bellabex.LicenseCheck.Tests
 				Assert.Equal(detail, Detail(rights));
 			}
 		}
+
+		[Theory]
+		[InlineData(typeof(MediasceneRights), "MediaScene.default", "{\"Use\":true,\"PoiPerScene\":7,\"SceneLimit\":4}")]
+		[InlineData(typeof(LauncherRights), "Launcher.default", "{\"Use\":true,\"ProgramLimit\":8}")]
+		[InlineData(typeof(LauncherV2Rights), "LauncherV2.default", "{\"Use\":true,\"ProgramLimit\":9,\"CategoryLimit\":3}")]
+		[InlineData(typeof(HotelyRights), "Hotely.default", "{\"Use\":true,\"ProgramLimit\":10}")]
+		public void StoredDefaults_GiveTheirValues_ElseTheBuiltInLimits(Type type, string fileName, string detail)
+		{
+			WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:9");
+			var builtIn = Detail((GenericRights) type.GetMethod("GetDefault").Invoke(null, null));
+
+			using (new StoredFile(fileName, detail))
+			{
+				var stored = (GenericRights) Activator.CreateInstance(type);
+				Assert.True(stored.Success);
+				Assert.Equal(detail, Detail(stored));
+			}
+
+			var withoutFile = (GenericRights) Activator.CreateInstance(type);
+			Assert.False(withoutFile.Success);
+			Assert.Equal(builtIn, Detail(withoutFile));
+		}
 	}
 }

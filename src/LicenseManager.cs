@@ -18,8 +18,7 @@ namespace Bellabex.LicenseCheck
 				if (response.ErrorException != null)
 				{
 					const string message = "Error retrieving response.  Check inner details for more info.";
-					var depassement = new ApplicationException(message, response.ErrorException);
-					throw depassement;
+					throw new ApplicationException(message, response.ErrorException);
 				}
 
 				return response.Data;
